@@ -39,7 +39,7 @@ public static class Program
         Host.LayerNames[Scenes.CarLayer] = "Car";
         Host.LayerNames[Scenes.CarAiLayer] = "CarAI";
 
-        Host.Reset(1, prefsFile);
+        Host.Reset(2, prefsFile);
         Host.LoadScene(0);
         Host.Step(FrameTime);
     }

@@ -332,7 +332,7 @@ public static class Scenes
         car.tag = "Car";
         car.layer = CarAiLayer;
         car.AddComponent<Rigidbody2D>();
-        Circle(car, 1f, false);
+        Circle(car, 0.8f, false);
         var script = car.AddComponent<CarScript>();
         Host.Set(script, "_acceleration", 6f);
         Host.Set(script, "_braking", 3f);

@@ -271,9 +271,8 @@ public class GameMenu : MonoBehaviour
         pausePanel.SetActive(false);
         userPanel.SetActive(false);
 
-        // With continue allowed, only the offer shows; the result and unlocks wait for
-        // ShowLostMenu or OnContinue.
-        if(CanContinue)
+        // With continue allowed, a loss shows only the offer; ShowLostMenu or OnContinue follow it.
+        if(CanContinue && !won)
         {
             continuePanel.SetActive(true);
             yield break;

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -47,6 +49,24 @@ public static class Play
     public static T Get<T>(string name)
     {
         return Host.Find(name).GetComponent<T>();
+    }
+
+    public static GameObject[] All(string name)
+    {
+        return Host.FindAll(name).ToArray();
+    }
+
+    public static int Count(string text, string line)
+    {
+        return Regex.Matches(text, Regex.Escape(line)).Count;
+    }
+
+    /// <summary>
+    /// Places a copy of a prefab as the scripts do.
+    /// </summary>
+    public static GameObject Spawn(UnityEngine.Object prefab, float x, float y)
+    {
+        return (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, 0f), Quaternion.identity);
     }
 
     /// <summary>
