@@ -114,7 +114,8 @@ namespace UnityEngine
 
         internal static void Press(string name)
         {
-            Hold(name);
+            Held.Add(name);
+            _nextDown.Add(name);
             _pressed.Add(name);
         }
 
