@@ -24,7 +24,8 @@ public class PolyNavAgent : MonoBehaviour
 
     private void Update()
     {
-        if (_destination == null || maxSpeed <= 0f) return;
+        if (maxSpeed <= 0f) _destination = null;
+        if (_destination == null) return;
 
         Vector2 position = transform.position;
         var goal = _destination.Value;

@@ -168,6 +168,17 @@ public class LevelRuleTests
     }
 
     [Fact]
+    public void EveryFifthCarEntryShowsAVideo()
+    {
+        Play.ToLevel1();
+        for (var i = 0; i < 9; i++) Play.Do("press Car", "wait 0.04");
+
+        Assert.Equal(1, Play.Count(Play.Printed(), "ad shown: video"));
+        Play.Do("press Car", "wait 0.04");
+        Assert.Equal(0, Play.Count(Play.Printed(), "ad shown: video"));
+    }
+
+    [Fact]
     public void GunFiresNoFasterThanItsDelay()
     {
         Play.ToLevel1();
