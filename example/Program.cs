@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -10,6 +11,17 @@ using UnityEngine.SceneManagement;
 public static class Program
 {
     public const float FrameTime = 0.02f;
+
+    /// <summary>
+    /// The commands that take one name: a button, a key or an object.
+    /// </summary>
+    private static readonly Dictionary<string, Action<string>> NameCommands = new Dictionary<string, Action<string>>
+    {
+        { "hold", Host.Hold },
+        { "release", Host.Release },
+        { "press", Host.Press },
+        { "click", name => { if (!Host.Click(name)) Host.Print("nothing to click: " + name); } }
+    };
 
     public static void Main(string[] args)
     {
@@ -49,6 +61,13 @@ public static class Program
         var words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
 
+        Action<string> act;
+        if (words.Length == 2 && NameCommands.TryGetValue(words[0], out act))
+        {
+            act(words[1]);
+            return;
+        }
+
         float value;
         switch (words[0])
         {
@@ -56,38 +75,6 @@ public static class Program
                 if (words.Length == 3 && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                 {
                     Host.SetAxis(words[1], Mathf.Clamp(value, -1f, 1f));
-                    return;
-                }
-                break;
-
-            case "hold":
-                if (words.Length == 2)
-                {
-                    Host.Hold(words[1]);
-                    return;
-                }
-                break;
-
-            case "release":
-                if (words.Length == 2)
-                {
-                    Host.Release(words[1]);
-                    return;
-                }
-                break;
-
-            case "press":
-                if (words.Length == 2)
-                {
-                    Host.Press(words[1]);
-                    return;
-                }
-                break;
-
-            case "click":
-                if (words.Length == 2)
-                {
-                    if (!Host.Click(words[1])) Host.Print("nothing to click: " + words[1]);
                     return;
                 }
                 break;
