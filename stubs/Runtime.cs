@@ -47,7 +47,6 @@ namespace UnityEngine
 
         public static float timeScale = 1f;
         public static float deltaTime { get; private set; }
-        public static float time { get { return (float)Now; } }
 
         internal static void Reset()
         {
