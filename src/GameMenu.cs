@@ -240,6 +240,7 @@ public class GameMenu : MonoBehaviour
     {
         continuePanel.SetActive(false);
         gamePanel.SetActive(true);
+        userPanel.SetActive(true);
         state = State.Normal;
         Time.timeScale = 1;
         IsEnd = false;

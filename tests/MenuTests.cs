@@ -137,6 +137,7 @@ public class MenuTests
         Assert.Contains("GunType=0", Host.Screen());
         Assert.Null(Play.Find("Blood"));
         Assert.NotNull(Play.Find("Crosshair"));
+        Assert.NotNull(Play.Find("Joystick"));
         Assert.Equal(1f, Time.timeScale);
 
         for (var i = 0; i < 10; i++) Play.Spawn(LinkerScript.Instance.PolicemanBulletPrefab, 0f, 2.5f);
