@@ -49,7 +49,8 @@ public class AchievePanel : MonoBehaviour
 
     public void SetAchieveState(int index, bool state)
     {
-        _achieves[index].SetState(state);
+        // Before the panel is first opened there are no items; opening it reads the saved state.
+        if (index < _achieves.Count) _achieves[index].SetState(state);
     }
 
     /// <summary>

@@ -61,8 +61,6 @@ public class AchievementsManager : MonoBehaviour
     private void SetAchieveState(int achieveIndex, bool state)
     {
         PlayerProfiler.SetAchieve(achieveIndex);
-        // Needs the panel filled first by ShowAchievePanel, otherwise the index is outside the
-        // item list.
         _achievePanel.SetAchieveState(achieveIndex, state);
     }
 }

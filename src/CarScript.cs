@@ -125,7 +125,7 @@ public class CarScript : MonoBehaviour {
 	/// </summary>
 	public void PerformAcceleration(int dir)
 	{
-		var velocity = _rig.velocity.magnitude;
+		var velocity = Vector2.Dot(_rig.velocity, _trns.up);
 		
 		if(dir > 0){
 			velocity += _acceleration*Time.deltaTime;

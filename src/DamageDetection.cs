@@ -96,9 +96,9 @@ public class DamageDetection : MonoBehaviour
             float distance = Vector2.Distance(transform.position,
                 coll.transform.position);
             // Assumes every Boom trigger is a CircleCollider2D. Damage falls linearly from full at
-            // the centre to zero at the edge: base 100, radius 4, distance 1 gives 75.
+            // the centre to zero at the edge and beyond: base 100, radius 4, distance 1 gives 75.
             float radius = (coll as CircleCollider2D).radius;
-            float damage = _boomBaseDamage * (radius - distance) / radius;
+            float damage = _boomBaseDamage * Mathf.Max(0f, radius - distance) / radius;
             TakeDamage(damage);
         }
     }
@@ -168,6 +168,8 @@ public class DamageDetection : MonoBehaviour
     {
         _health = MaxHealth;
         IsDeath = false;
+        // A burn left from before death ends on the next frame, without more damage.
+        _fireTimer = 0f;
     }
     //--------------------------------
 

@@ -29,9 +29,9 @@ public class LevelsInfo : MonoBehaviour
         HasLevels = hasLevels;
 
         // Without a single shared level scene, each level needs its own scene.
-        if (!onlyOneLvlsScene && LevelsCount > Application.levelCount + 1)
+        if (!onlyOneLvlsScene && LevelsCount > Application.levelCount - 1)
         {
-            Debug.LogError("ERROR: 'LevelsCount > Application.levelCount + 1'");
+            Debug.LogError("ERROR: 'LevelsCount > Application.levelCount - 1'");
             // Uses the scene count minus one, since scene 0 is the menu.
             LevelsCount = levelsCount = Application.levelCount - 1;
         }

@@ -58,11 +58,12 @@ public class SpawnPoint : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the stop handler is removed here.
+    /// Both handlers are removed here.
     /// </summary>
     protected virtual void OnDestroy()
     {
         Manager.StopSpawn -= OnStopSpawn;
+        Manager.ResumeSpawn -= OnResumeSpawn;
     }
 
     private void OnStopSpawn()

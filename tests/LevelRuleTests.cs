@@ -16,7 +16,7 @@ public class LevelRuleTests
         return rates;
     }
 
-    private static Object Flame
+    public static Object Flame
     {
         get { return ((GameObject)LinkerScript.Instance.GunPrefabs[3]).GetComponent<GunBaseScript>().BulletPrefab; }
     }
@@ -57,6 +57,10 @@ public class LevelRuleTests
 
         Assert.Equal(0.25f, Play.Get<Slider>("HpBar").value, 3);
         Assert.Equal(new[] { 0.5f }, carRates);
+
+        Play.Spawn(LinkerScript.Instance.BoomPrefab, -4.2f, 0f);
+        Play.Do("wait 0.02");
+        Assert.Equal(0.25f, Play.Get<Slider>("HpBar").value, 3);
     }
 
     [Fact]

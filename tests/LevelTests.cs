@@ -109,7 +109,9 @@ public class LevelTests
         Assert.True(car.transform.position.y > 3f);
         Assert.NotEqual(0f, car.transform.eulerAngles.z);
 
-        Play.Do("axis HorizontalM 0", "axis VerticalM -1", "wait 0.1", "press Car", "wait 0.02");
+        Play.Do("axis HorizontalM 0", "axis VerticalM -1", "wait 0.1", "axis VerticalM 0", "wait 0.1");
+        Assert.Equal(-3f, Vector2.Dot(car.GetComponent<Rigidbody2D>().velocity, car.transform.up), 3);
+        Play.Do("press Car", "wait 0.02");
         var exit = car.transform.position - car.transform.right * 1.3f;
         Assert.True(Vector2.Distance(exit, Player.transform.position) < 0.1f);
         Assert.Equal(60f, Camera.main.fieldOfView);

@@ -126,6 +126,8 @@ public class MenuTests
     {
         Play.ToLevel1();
         Play.Do("axis Vertical 1", "wait 0.5", "axis Vertical 0", "click Gun", "wait 0.02");
+        Play.Spawn(LevelRuleTests.Flame, 0f, 2.5f);
+        Play.Do("wait 0.02");
         for (var i = 0; i < 10; i++) Play.Spawn(LinkerScript.Instance.PolicemanBulletPrefab, 0f, 2.5f);
         Play.Do("wait 3.1", "click VideoAd", "wait 0.02");
         Assert.Contains("ad shown: rewarded video", Play.Printed());
@@ -136,6 +138,7 @@ public class MenuTests
         Assert.Null(player.GetComponentInChildren<GunBaseScript>());
         Assert.Contains("GunType=0", Host.Screen());
         Assert.Null(Play.Find("Blood"));
+        Assert.Null(Play.Find("FireEffect"));
         Assert.NotNull(Play.Find("Crosshair"));
         Assert.NotNull(Play.Find("Joystick"));
         Assert.Equal(1f, Time.timeScale);
@@ -166,8 +169,9 @@ public class MenuTests
         Assert.Null(Play.Find("AchievePanel"));
 
         Play.Start(Play.Prefs);
+        AchievementsManager.Instance.ShowAchievementBanner(2);
         Play.Do("click AchievementsButton", "wait 0.02");
-        Assert.Equal(new[] { 0.5f, 1f, 0.5f }, Play.All("Icon").Select(i => i.GetComponent<Image>().color.a));
+        Assert.Equal(new[] { 0.5f, 1f, 1f }, Play.All("Icon").Select(i => i.GetComponent<Image>().color.a));
     }
 
     [Fact]
