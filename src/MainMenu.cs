@@ -179,6 +179,12 @@ public class MainMenu : MonoBehaviour
                 state = State.Menu;
                 break;
 
+            case State.Tutorial:
+                mainPanel.SetActive(true);
+                tutorialPanel.SetActive(false);
+                state = State.Menu;
+                break;
+
             case State.Exit:
                 mainPanel.SetActive(true);
                 exitPanel.SetActive(false);
