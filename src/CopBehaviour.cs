@@ -110,10 +110,9 @@ public class CopBehaviour : BotBehaviour
     {
         _isShooting = true;
         _shotTimer = _shotDelay;
-        CopAnimation c = Anim as CopAnimation;
         // Speed 0 holds the cop in place while shooting.
         Navigation.SetSpeed(0);
-        c.ToShootState();
+        (Anim as CopAnimation).ToShootState();
     }
     //--------------------------------
     

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 7 to 15 and 19, each played in level 1 from the start.
+/// What the player does in a level, each played in level 1 from the start.
 /// </summary>
 public class LevelTests
 {

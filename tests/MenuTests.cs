@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 6 and 16 to 18, each played through the scenes from the start, then the branches they
-/// rest on.
+/// Menus, level ends, the continue offer, achievements, ads and sounds, each played through the
+/// scenes from the start, then the branches they rest on.
 /// </summary>
 public class MenuTests
 {
